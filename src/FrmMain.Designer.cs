@@ -149,6 +149,7 @@ namespace MergeDEVFiles
 
             this.btnMerge.Enabled = false;
             this.BtnFile2.Enabled = false;
+            this.BtnFile1.Enabled = true;
         }
 
         private void Form1_Load(object sender, System.EventArgs e)
