@@ -28,7 +28,7 @@ namespace MergeDEVFiles.Tests
         {
             this.form.CloseLog();
             this.form.Dispose();
-            Application.DoEvents();
+            Application.DoEvents(); // lets the disposed window really go, before another test looks for windows
         }
 
         private static string[] Rest(string p) => Enumerable.Range(1, 7).Select(i => p + i).ToArray();
