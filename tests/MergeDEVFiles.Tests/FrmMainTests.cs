@@ -202,7 +202,7 @@ namespace MergeDEVFiles.Tests
             this.Choose(file1, file2);
             string accepted = Path.Combine(this.dir, "accepted.DEV");
             this.Click("btnMerge", accepted, "Yes", "OK");
-            Assert.Equal(Merged.Length, Output(accepted).Length);
+            Assert.Equal(Merged, Output(accepted));
             Assert.Contains("Op Cancels on Different Versions of Input files.", this.NewLog());
         }
 
