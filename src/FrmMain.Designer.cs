@@ -371,6 +371,7 @@ namespace MergeDEVFiles
             {
                 this.LogEntry("Unable to load: " + this.DEVFile1Name);
                 Interaction.MsgBox("Unable to load: " + this.DEVFile1Name);
+                this.ResetForm(false);
                 return;
             }
 
@@ -379,6 +380,7 @@ namespace MergeDEVFiles
             {
                 this.LogEntry("Unable to load: " + this.DEVFile2Name);
                 Interaction.MsgBox("Unable to load: " + this.DEVFile2Name);
+                this.ResetForm(false);
                 return;
             }
 
@@ -398,6 +400,7 @@ namespace MergeDEVFiles
                 {
                     this.LogEntry("Unable to create: " + this.DEVOutputFileName);
                     Interaction.MsgBox("Unable to create: " + this.DEVOutputFileName);
+                    this.ResetForm(false);
                     return;
                 }
 
@@ -506,7 +509,7 @@ namespace MergeDEVFiles
                 this.iSpeedTagNr = (int)Math.Round(Conversion.Val(this.File2Actives[ReadSubscript]));
                 this.SUB_WriteLine(this.File2Actives[ReadSubscript]);
                 ReadSubscript = unchecked(ReadSubscript + 1);
-                this.sWork = Strings.Trim(Conversion.Str(unchecked(this.File1MAXHorizPosit + DummyY) + Conversion.Val(this.File2Actives[ReadSubscript])));
+                this.sWork = Strings.Trim(Conversion.Str(unchecked(this.File1MAXHorizPosit + DummyY - this.File2MINHorizPosit) + Conversion.Val(this.File2Actives[ReadSubscript])));
                 this.SUB_WriteLine(this.sWork);
                 ReadSubscript = unchecked(ReadSubscript + 1);
                 this.OutFile.WriteLine(this.File2Actives[ReadSubscript]);
@@ -591,7 +594,7 @@ namespace MergeDEVFiles
                 ReadSubscript = unchecked(ReadSubscript + 1);
                 this.SUB_WriteLine(this.File2Inactives[ReadSubscript]);
                 ReadSubscript = unchecked(ReadSubscript + 1);
-                this.sWork = Strings.Trim(Conversion.Str(unchecked(this.File1MAXHorizPosit + DummyY) + Conversion.Val(this.File2Inactives[ReadSubscript])));
+                this.sWork = Strings.Trim(Conversion.Str(unchecked(this.File1MAXHorizPosit + DummyY - this.File2MINHorizPosit) + Conversion.Val(this.File2Inactives[ReadSubscript])));
                 this.SUB_WriteLine(this.sWork);
                 ReadSubscript = unchecked(ReadSubscript + 1);
                 this.SUB_WriteLine(this.File2Inactives[ReadSubscript]);
@@ -632,7 +635,7 @@ namespace MergeDEVFiles
                 int TempElementX = (int)Math.Round(Conversion.Val(this.File2Texts[ReadSubscript]));
                 TempElementX = (int)Math.Round(TempElementX / 16.0);
                 TempElementX = unchecked(TempElementX + DummyY);
-                TempElementX = unchecked(TempElementX + this.File1MAXHorizPosit);
+                TempElementX = unchecked(TempElementX + this.File1MAXHorizPosit - this.File2MINHorizPosit);
                 TempElementX = unchecked(TempElementX * 16);
                 this.sWork = Strings.Trim(Conversion.Str(TempElementX));
                 this.SUB_WriteLine(this.sWork);
@@ -659,6 +662,7 @@ namespace MergeDEVFiles
             this.OutFile.Dispose();
             this.LogEntry("File Merge Completed.");
             Interaction.MsgBox("Done!");
+            this.BtnFile1.Enabled = true;
         }
 
         public void DebugWriteArrays()

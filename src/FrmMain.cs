@@ -93,8 +93,8 @@ namespace MergeDEVFiles
 			//
 			//OpenFileDialog1
 			//
-			this.OpenFileDialog1.Filter = "Railway Operations Simulator DEV files|.dev";
-			this.OpenFileDialog1.InitialDirectory = "\"C:\\\"";
+			this.OpenFileDialog1.Filter = "Railway Operations Simulator DEV files|*.dev";
+			this.OpenFileDialog1.InitialDirectory = "C:\\";
 			this.OpenFileDialog1.Title = "Select a DEVELOPMENT File";
 			//
 			//DEVName1

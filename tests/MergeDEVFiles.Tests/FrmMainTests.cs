@@ -48,25 +48,25 @@ namespace MergeDEVFiles.Tests
         // Active elements: 7-14 (one extra line), 68-75 (two extra lines), 88-95.
         private static readonly string[] File2 = Lines(
             "v2.6.0", "9", "9", "3", "**Active elements**",
-            "0", "10", "2", "1", "e1", Rest("c"),
+            "0", "10", "-40", "1", "e1", Rest("c"),
             "1", "70", "3", "1", "e2", "e3", Rest("d"),
             "2", "90", "4", "1", "p", "q", Rest("g"),
             "1", "**Inactive elements**",
             "0", "5", "4", "2", "j1", "j2",
             "1", "48", Rest("u"));
 
-        // File 1's largest horizontal is 30, so file 2 moves right by 50 (800 pixels for texts).
+        // File 1's largest horizontal is 30 and file 2's smallest -40, so file 2 moves right by 90 (1440 pixels for texts).
         private static readonly string[] Merged = Lines(
             "v2.6.0", "100", "200", "5", "**Active elements**\0",
             "0", "1", "5", "3", Rest("a"),
             "1", "90", "7", "3", "-1", "-1", Rest("b"),
-            "2", "10", "52", "1", "e1", Rest("c"),
-            "3", "70", "53", "1", "e2", "e3", Rest("d"),
-            "4", "90", "54", "1", "-1", "-1", Rest("g"),
+            "2", "10", "50", "1", "e1", Rest("c"),
+            "3", "70", "93", "1", "e2", "e3", Rest("d"),
+            "4", "90", "94", "1", "-1", "-1", Rest("g"),
             "2", "**Inactive elements**\0",
             "0", "2", "30", "3", "i1", "i2",
-            "1", "5", "54", "2", "j1", "j2",
-            "2", "160", Rest("t"), "848", Rest("u"),
+            "1", "5", "94", "2", "j1", "j2",
+            "2", "160", Rest("t"), "1488", Rest("u"),
             "0", "0");
 
         private string Write(string name, string[] lines)
@@ -256,7 +256,7 @@ namespace MergeDEVFiles.Tests
             Assert.Contains("2: 5", dump1);
             Assert.Contains("0: 160", dump1);
             string[] dump2 = File.ReadAllLines(Path.Combine(working, "DFile2.txt"));
-            Assert.Contains("File 2 lowest Horizontal value =  2", dump2);
+            Assert.Contains("File 2 lowest Horizontal value = -40", dump2);
             Assert.Contains("4: e1", dump2);
             Assert.Contains("0: 48", dump2);
         }
