@@ -92,14 +92,12 @@ namespace MergeDEVFiles
             this.OpenFileDialog1.Title = "Select File 1";
             this.OpenFileDialog1.FileName = "";
             this.OpenFileDialog1.Filter = "ROS Development Files | *.dev";
-            DialogResult whileTmp = this.OpenFileDialog1.ShowDialog();
-            if (whileTmp != System.Windows.Forms.DialogResult.Cancel)
+            if (this.OpenFileDialog1.ShowDialog() != DialogResult.Cancel)
             {
                 this.DEVFile1Name = this.OpenFileDialog1.FileName;
                 this.DEVName1.Text = this.DEVFile1Name;
                 this.SaveFilespec = this.DEVName1.Text;
-                int PeriodPosition;
-                PeriodPosition = Strings.InStrRev(this.SaveFilespec, @"\", -1, CompareMethod.Binary);
+                int PeriodPosition = Strings.InStrRev(this.SaveFilespec, @"\", -1, CompareMethod.Binary);
                 this.SaveFilespec = Strings.Mid(this.SaveFilespec, 1, PeriodPosition);
                 this.OpenFileDialog1.InitialDirectory = this.SaveFilespec;
                 this.BtnFile1.Enabled = false;
@@ -119,8 +117,7 @@ namespace MergeDEVFiles
             this.OpenFileDialog1.Title = "Select File 2";
             this.OpenFileDialog1.FileName = "";
             this.OpenFileDialog1.Filter = "ROS Development Files | *.dev";
-            DialogResult whileTmp = this.OpenFileDialog1.ShowDialog();
-            if (whileTmp != System.Windows.Forms.DialogResult.Cancel)
+            if (this.OpenFileDialog1.ShowDialog() != DialogResult.Cancel)
             {
                 this.DEVFile2Name = this.OpenFileDialog1.FileName;
                 this.DEVName2.Text = this.DEVFile2Name;
@@ -162,7 +159,6 @@ namespace MergeDEVFiles
 
         public bool FUN_OpenFile(int FileNumber, string pFileToOpen)
         {
-            bool FUN_OpenFileRet = default;
             if (FileNumber == 1)
             {
                 try
@@ -174,9 +170,8 @@ namespace MergeDEVFiles
                     ProjectData.SetProjectError(ex);
                     this.LogEntry("Error: " + Information.Err().Description + " for file 1 on Open.");
                     Information.Err().Clear();
-                    FUN_OpenFileRet = false;
                     ProjectData.ClearProjectError();
-                    return FUN_OpenFileRet;
+                    return false;
                 }
             }
             else if (FileNumber == 2)
@@ -190,9 +185,8 @@ namespace MergeDEVFiles
                     ProjectData.SetProjectError(ex);
                     this.LogEntry("Error: " + Information.Err().Description + " for file 2 on Open.");
                     Information.Err().Clear();
-                    FUN_OpenFileRet = false;
                     ProjectData.ClearProjectError();
-                    return FUN_OpenFileRet;
+                    return false;
                 }
             }
             else if (FileNumber == 3)
@@ -207,14 +201,12 @@ namespace MergeDEVFiles
                     this.LogEntry("Error: " + Information.Err().Description + " for Output file on Create.");
                     Interaction.MsgBox("Unexpected error: " + ex.Message);
                     Information.Err().Clear();
-                    FUN_OpenFileRet = false;
                     ProjectData.ClearProjectError();
-                    return FUN_OpenFileRet;
+                    return false;
                 }
             }
 
-            FUN_OpenFileRet = true;
-            return FUN_OpenFileRet;
+            return true;
         }
 
         public void CloseFile(int FileNumber)
@@ -386,8 +378,7 @@ namespace MergeDEVFiles
 
             this.LogEntry("File 2 Opened.");
             this.SaveFileDialog1.InitialDirectory = this.OpenFileDialog1.InitialDirectory;
-            DialogResult whileTmp = this.SaveFileDialog1.ShowDialog();
-            if (whileTmp != System.Windows.Forms.DialogResult.Cancel)
+            if (this.SaveFileDialog1.ShowDialog() != DialogResult.Cancel)
             {
                 this.DEVOutputFileName = this.SaveFileDialog1.FileName;
                 if (Operators.CompareString(Strings.UCase(Strings.Right(this.DEVOutputFileName, 4)), ".DEV", false) != 0)
@@ -434,9 +425,8 @@ namespace MergeDEVFiles
             this.SUB_WriteLine(Conversion.Str(unchecked(this.File1ActiveElementCount + this.File2ActiveElementCount)));
             this.SUB_WriteLine("**Active elements**" + (char)0);
             int ReadSubscript = 0;
-            var loopTo = unchecked(this.File1ActiveElementCount - 1);
             int ElementNumber;
-            for (ElementNumber = 0; ElementNumber <= loopTo; ElementNumber++)
+            for (ElementNumber = 0; ElementNumber < this.File1ActiveElementCount; ElementNumber++)
             {
                 int TempElementNr = (int)Math.Round(Conversion.Val(this.File1Actives[ReadSubscript]));
                 if (ElementNumber != TempElementNr)
@@ -494,8 +484,7 @@ namespace MergeDEVFiles
             }
 
             ReadSubscript = 0;
-            var loopTo1 = unchecked(this.File2ActiveElementCount - 1);
-            for (ElementNumber = 0; ElementNumber <= loopTo1; ElementNumber++)
+            for (ElementNumber = 0; ElementNumber < this.File2ActiveElementCount; ElementNumber++)
             {
                 this.iTempElementNr = (int)Math.Round(Conversion.Val(this.File2Actives[ReadSubscript]));
                 if (ElementNumber != this.iTempElementNr)
@@ -556,8 +545,7 @@ namespace MergeDEVFiles
             this.SUB_WriteLine(Strings.Trim(Conversion.Str(unchecked(this.File1InactiveElementCount + this.File2InactiveElementCount))));
             this.SUB_WriteLine("**Inactive elements**" + (char)0);
             ReadSubscript = 0;
-            var loopTo2 = unchecked(this.File1InactiveElementCount - 1);
-            for (ElementNumber = 0; ElementNumber <= loopTo2; ElementNumber++)
+            for (ElementNumber = 0; ElementNumber < this.File1InactiveElementCount; ElementNumber++)
             {
                 int TempElementNr = (int)Math.Round(Conversion.Val(this.File1Inactives[ReadSubscript]));
                 if (ElementNumber != TempElementNr)
@@ -580,8 +568,7 @@ namespace MergeDEVFiles
             }
 
             ReadSubscript = 0;
-            var loopTo3 = unchecked(this.File2InactiveElementCount - 1);
-            for (ElementNumber = 0; ElementNumber <= loopTo3; ElementNumber++)
+            for (ElementNumber = 0; ElementNumber < this.File2InactiveElementCount; ElementNumber++)
             {
                 this.iTempElementNr = (int)Math.Round(Conversion.Val(this.File2Inactives[ReadSubscript]));
                 if (ElementNumber != this.iTempElementNr)
@@ -607,8 +594,7 @@ namespace MergeDEVFiles
 
             this.SUB_WriteLine(Strings.Trim(Conversion.Str(unchecked(this.File1TextItemCount + this.File2TextItemCount))));
             ReadSubscript = 0;
-            var loopTo4 = unchecked(this.File1TextItemCount - 1);
-            for (ElementNumber = 0; ElementNumber <= loopTo4; ElementNumber++)
+            for (ElementNumber = 0; ElementNumber < this.File1TextItemCount; ElementNumber++)
             {
                 this.SUB_WriteLine(this.File1Texts[ReadSubscript]);
                 ReadSubscript = unchecked(ReadSubscript + 1);
@@ -629,8 +615,7 @@ namespace MergeDEVFiles
             }
 
             ReadSubscript = 0;
-            var loopTo5 = unchecked(this.File2TextItemCount - 1);
-            for (ElementNumber = 0; ElementNumber <= loopTo5; ElementNumber++)
+            for (ElementNumber = 0; ElementNumber < this.File2TextItemCount; ElementNumber++)
             {
                 int TempElementX = (int)Math.Round(Conversion.Val(this.File2Texts[ReadSubscript]));
                 TempElementX = (int)Math.Round(TempElementX / 16.0);
@@ -672,8 +657,7 @@ namespace MergeDEVFiles
             TestFile.WriteLine("File 1 Active Elements: " + Conversion.Str(this.File1ActiveElementCount) + "\r\n\r\n");
             if (Information.UBound(this.File1Actives, 1) > 0)
             {
-                var loopTo = Information.UBound(this.File1Actives, 1);
-                for (int ElementNo = 0; ElementNo <= loopTo; ElementNo++)
+                for (int ElementNo = 0; ElementNo <= Information.UBound(this.File1Actives, 1); ElementNo++)
                     TestFile.WriteLine(Strings.Trim(Conversion.Str(ElementNo)) + ": " + this.File1Actives[ElementNo]);
             }
             else
@@ -684,8 +668,7 @@ namespace MergeDEVFiles
             TestFile.WriteLine("\r\nFile 1 Inactive Elements: " + Conversion.Str(this.File1InactiveElementCount) + "\r\n\r\n");
             if (Information.UBound(this.File1Inactives, 1) > 0)
             {
-                var loopTo1 = Information.UBound(this.File1Inactives, 1);
-                for (int ElementNo = 0; ElementNo <= loopTo1; ElementNo++)
+                for (int ElementNo = 0; ElementNo <= Information.UBound(this.File1Inactives, 1); ElementNo++)
                     TestFile.WriteLine(Strings.Trim(Conversion.Str(ElementNo)) + ": " + this.File1Inactives[ElementNo]);
             }
             else
@@ -696,16 +679,14 @@ namespace MergeDEVFiles
             TestFile.WriteLine("\r\nFile 1 Text Elements: " + Conversion.Str(this.File1TextItemCount) + "\r\n\r\n");
             if (Information.UBound(this.File1Texts, 1) > 0)
             {
-                var loopTo2 = Information.UBound(this.File1Texts, 1);
-                for (int ElementNo = 0; ElementNo <= loopTo2; ElementNo++)
+                for (int ElementNo = 0; ElementNo <= Information.UBound(this.File1Texts, 1); ElementNo++)
                     TestFile.WriteLine(Strings.Trim(Conversion.Str(ElementNo)) + ": " + this.File1Texts[ElementNo]);
             }
 
             TestFile.WriteLine("\r\nFile 1 Graphic Elements: " + Conversion.Str(this.File2GraphicsCount) + "\r\n\r\n");
             if (Information.UBound(this.File1Graphics, 1) > 0)
             {
-                var loopTo3 = Information.UBound(this.File1Graphics, 1);
-                for (int ElementNo = 0; ElementNo <= loopTo3; ElementNo++)
+                for (int ElementNo = 0; ElementNo <= Information.UBound(this.File1Graphics, 1); ElementNo++)
                     TestFile.WriteLine(Strings.Trim(Conversion.Str(ElementNo)) + ": " + this.File1Graphics[ElementNo]);
             }
             else
@@ -720,8 +701,7 @@ namespace MergeDEVFiles
             F2D_Test.WriteLine("\r\nFile 2 Active Elements: " + Conversion.Str(this.File2ActiveElementCount) + "\r\n\r\n");
             if (Information.UBound(this.File2Actives, 1) > 0)
             {
-                var loopTo4 = Information.UBound(this.File2Actives, 1);
-                for (int ElementNo = 0; ElementNo <= loopTo4; ElementNo++)
+                for (int ElementNo = 0; ElementNo <= Information.UBound(this.File2Actives, 1); ElementNo++)
                     F2D_Test.WriteLine(Strings.Trim(Conversion.Str(ElementNo)) + ": " + this.File2Actives[ElementNo]);
             }
             else
@@ -732,8 +712,7 @@ namespace MergeDEVFiles
             F2D_Test.WriteLine("\r\nFile 2 Inactive Elements: " + Conversion.Str(this.File2InactiveElementCount) + "\r\n\r\n");
             if (Information.UBound(this.File2Inactives, 1) > 0)
             {
-                var loopTo5 = Information.UBound(this.File2Inactives, 1);
-                for (int ElementNo = 0; ElementNo <= loopTo5; ElementNo++)
+                for (int ElementNo = 0; ElementNo <= Information.UBound(this.File2Inactives, 1); ElementNo++)
                     F2D_Test.WriteLine(Strings.Trim(Conversion.Str(ElementNo)) + ": " + this.File2Inactives[ElementNo]);
             }
             else
@@ -744,8 +723,7 @@ namespace MergeDEVFiles
             F2D_Test.WriteLine("\r\nFile 2 Text Elements: " + Conversion.Str(this.File2TextItemCount) + "\r\n\r\n");
             if (Information.UBound(this.File2Texts, 1) > 0)
             {
-                var loopTo6 = Information.UBound(this.File2Texts, 1);
-                for (int ElementNo = 0; ElementNo <= loopTo6; ElementNo++)
+                for (int ElementNo = 0; ElementNo <= Information.UBound(this.File2Texts, 1); ElementNo++)
                     F2D_Test.WriteLine(Strings.Trim(Conversion.Str(ElementNo)) + ": " + this.File2Texts[ElementNo]);
             }
 
@@ -753,8 +731,7 @@ namespace MergeDEVFiles
             F2D_Test.WriteLine("File 2 Graphic Elements: " + Conversion.Str(this.File2GraphicsCount) + "\r\n\r\n");
             if (Information.UBound(this.File2Graphics, 1) > 0)
             {
-                var loopTo7 = Information.UBound(this.File2Graphics, 1);
-                for (int ElementNo = 0; ElementNo <= loopTo7; ElementNo++)
+                for (int ElementNo = 0; ElementNo <= Information.UBound(this.File2Graphics, 1); ElementNo++)
                     F2D_Test.WriteLine(Strings.Trim(Conversion.Str(ElementNo)) + ": " + this.File2Graphics[ElementNo]);
             }
             else
@@ -771,8 +748,7 @@ namespace MergeDEVFiles
             int ElementCount;
             int ReadSubscript;
             int TempElementNr;
-            int switchVariable = iFileNr;
-            switch (switchVariable)
+            switch (iFileNr)
             {
                 case 1:
                     {
@@ -794,10 +770,9 @@ namespace MergeDEVFiles
                         Array.Resize(ref this.File1Graphics, 1 + 1);
                         this.File1MAXHorizPosit = -999999999;
                         ReadSubscript = 0;
-                        var loopTo = unchecked(this.File1ActiveElementCount - 1);
 
                         // READ IN ACTIVE ELEMENTS
-                        for (ElementCount = 0; ElementCount <= loopTo; ElementCount++)
+                        for (ElementCount = 0; ElementCount < this.File1ActiveElementCount; ElementCount++)
                         {
                             Array.Resize(ref this.File1Actives, unchecked(ReadSubscript + 1 + 1));
                             TempElementNr = (int)Math.Round(Conversion.Val(this.FUN_ReadLine(1)));
@@ -879,10 +854,9 @@ namespace MergeDEVFiles
                         if (this.File1InactiveElementCount > 0)
                         {
                             ReadSubscript = 0;
-                            var loopTo1 = unchecked(this.File1InactiveElementCount - 1);
 
                             // READ IN INACTIVE ELEMENTS
-                            for (ElementCount = 0; ElementCount <= loopTo1; ElementCount++)
+                            for (ElementCount = 0; ElementCount < this.File1InactiveElementCount; ElementCount++)
                             {
                                 Array.Resize(ref this.File1Inactives, unchecked(ReadSubscript + 1 + 1));
                                 TempElementNr = (int)Math.Round(Conversion.Val(this.FUN_ReadLine(1)));
@@ -975,10 +949,9 @@ namespace MergeDEVFiles
                         Array.Resize(ref this.File2Graphics, 1 + 1);
                         this.File2MINHorizPosit = 999999999;
                         ReadSubscript = 0;
-                        var loopTo2 = unchecked(this.File2ActiveElementCount - 1);
 
                         // READ IN ACTIVE ELEMENTS
-                        for (ElementCount = 0; ElementCount <= loopTo2; ElementCount++)
+                        for (ElementCount = 0; ElementCount < this.File2ActiveElementCount; ElementCount++)
                         {
                             Array.Resize(ref this.File2Actives, unchecked(ReadSubscript + 1 + 1));
                             TempElementNr = (int)Math.Round(Conversion.Val(this.FUN_ReadLine(2)));
@@ -1061,10 +1034,9 @@ namespace MergeDEVFiles
                         if (this.File2InactiveElementCount > 0)
                         {
                             ReadSubscript = 0;
-                            var loopTo3 = unchecked(this.File2InactiveElementCount - 1);
 
                             // READ IN INACTIVE ELEMENTS
-                            for (ElementCount = 0; ElementCount <= loopTo3; ElementCount++)
+                            for (ElementCount = 0; ElementCount < this.File2InactiveElementCount; ElementCount++)
                             {
                                 Array.Resize(ref this.File2Inactives, unchecked(ReadSubscript + 1 + 1));
                                 TempElementNr = (int)Math.Round(Conversion.Val(this.FUN_ReadLine(2)));
