@@ -23,7 +23,7 @@ namespace MergeDEVFiles
         public string File1HomeVert;
         public string File2HomeHoriz;
         public string File2HomeVert;
-        public int OpAnswer;
+        public MsgBoxResult OpAnswer;
         public int File1ActiveElementCount;
         public string File1ActiveElementTag;
         public string[] File1Actives;
@@ -97,8 +97,8 @@ namespace MergeDEVFiles
                 this.DEVFile1Name = this.OpenFileDialog1.FileName;
                 this.DEVName1.Text = this.DEVFile1Name;
                 this.SaveFilespec = this.DEVName1.Text;
-                int PeriodPosition = Strings.InStrRev(this.SaveFilespec, @"\", -1, CompareMethod.Binary);
-                this.SaveFilespec = Strings.Mid(this.SaveFilespec, 1, PeriodPosition);
+                int BackslashPosition = Strings.InStrRev(this.SaveFilespec, @"\", -1, CompareMethod.Binary);
+                this.SaveFilespec = Strings.Mid(this.SaveFilespec, 1, BackslashPosition);
                 this.OpenFileDialog1.InitialDirectory = this.SaveFilespec;
                 this.BtnFile1.Enabled = false;
                 this.BtnFile2.Enabled = true;
@@ -305,12 +305,12 @@ namespace MergeDEVFiles
 
         public string FUN_ReadLine(int FileNumber)
         {
-            string FUN_ReadLine = "";
+            string LineText = "";
             if (FileNumber == 1)
             {
                 try
                 {
-                    FUN_ReadLine = this.InFile1.ReadLine();
+                    LineText = this.InFile1.ReadLine();
                 }
                 catch (Exception ex)
                 {
@@ -325,7 +325,7 @@ namespace MergeDEVFiles
             {
                 try
                 {
-                    FUN_ReadLine = this.InFile2.ReadLine();
+                    LineText = this.InFile2.ReadLine();
                 }
                 catch (Exception ex)
                 {
@@ -337,7 +337,7 @@ namespace MergeDEVFiles
                 }
             }
 
-            return FUN_ReadLine;
+            return LineText;
         }
 
         public void SUB_WriteLine(string pTextToWrite)
@@ -407,8 +407,8 @@ namespace MergeDEVFiles
             this.SUB_ParseFile(2);
             if (Operators.CompareString(this.File1Version, this.File2Version, false) != 0)
             {
-                this.OpAnswer = (int)Interaction.MsgBox("File 1 and file 2 have different Version numbers. Continue?", MsgBoxStyle.YesNo | MsgBoxStyle.Question);
-                if (this.OpAnswer == (int)MsgBoxResult.No)
+                this.OpAnswer = Interaction.MsgBox("File 1 and file 2 have different Version numbers. Continue?", MsgBoxStyle.YesNo | MsgBoxStyle.Question);
+                if (this.OpAnswer == MsgBoxResult.No)
                 {
                     this.LogEntry("Op Cancels on Different Versions of Input files.");
                     this.ResetForm(true);
@@ -417,7 +417,7 @@ namespace MergeDEVFiles
             }
 
             this.LogEntry("Beginning file merge.");
-            int DummyY = 20;
+            int HorizontalGap = 20;
             // write file header
             this.SUB_WriteLine(this.File1Version);
             this.SUB_WriteLine(this.File1HomeHoriz);
@@ -498,7 +498,7 @@ namespace MergeDEVFiles
                 this.iSpeedTagNr = (int)Math.Round(Conversion.Val(this.File2Actives[ReadSubscript]));
                 this.SUB_WriteLine(this.File2Actives[ReadSubscript]);
                 ReadSubscript = unchecked(ReadSubscript + 1);
-                this.sWork = Strings.Trim(Conversion.Str(unchecked(this.File1MAXHorizPosit + DummyY - this.File2MINHorizPosit) + Conversion.Val(this.File2Actives[ReadSubscript])));
+                this.sWork = Strings.Trim(Conversion.Str(unchecked(this.File1MAXHorizPosit + HorizontalGap - this.File2MINHorizPosit) + Conversion.Val(this.File2Actives[ReadSubscript])));
                 this.SUB_WriteLine(this.sWork);
                 ReadSubscript = unchecked(ReadSubscript + 1);
                 this.OutFile.WriteLine(this.File2Actives[ReadSubscript]);
@@ -581,7 +581,7 @@ namespace MergeDEVFiles
                 ReadSubscript = unchecked(ReadSubscript + 1);
                 this.SUB_WriteLine(this.File2Inactives[ReadSubscript]);
                 ReadSubscript = unchecked(ReadSubscript + 1);
-                this.sWork = Strings.Trim(Conversion.Str(unchecked(this.File1MAXHorizPosit + DummyY - this.File2MINHorizPosit) + Conversion.Val(this.File2Inactives[ReadSubscript])));
+                this.sWork = Strings.Trim(Conversion.Str(unchecked(this.File1MAXHorizPosit + HorizontalGap - this.File2MINHorizPosit) + Conversion.Val(this.File2Inactives[ReadSubscript])));
                 this.SUB_WriteLine(this.sWork);
                 ReadSubscript = unchecked(ReadSubscript + 1);
                 this.SUB_WriteLine(this.File2Inactives[ReadSubscript]);
@@ -619,7 +619,7 @@ namespace MergeDEVFiles
             {
                 int TempElementX = (int)Math.Round(Conversion.Val(this.File2Texts[ReadSubscript]));
                 TempElementX = (int)Math.Round(TempElementX / 16.0);
-                TempElementX = unchecked(TempElementX + DummyY);
+                TempElementX = unchecked(TempElementX + HorizontalGap);
                 TempElementX = unchecked(TempElementX + this.File1MAXHorizPosit - this.File2MINHorizPosit);
                 TempElementX = unchecked(TempElementX * 16);
                 this.sWork = Strings.Trim(Conversion.Str(TempElementX));
