@@ -59,7 +59,7 @@ namespace MergeDEVFiles
 
         public FrmMain()
         {
-            this.Load += this.Form1_Load;
+            this.Load += this.FrmMain_Load;
             this.F1Acount = 0;
             this.F2Acount = 0;
             this.F1Icount = 0;
@@ -149,7 +149,7 @@ namespace MergeDEVFiles
             this.BtnFile1.Enabled = true;
         }
 
-        private void Form1_Load(object sender, System.EventArgs e)
+        private void FrmMain_Load(object sender, System.EventArgs e)
         {
             this.BtnFile2.Enabled = false;
             this.btnMerge.Enabled = false;
