@@ -418,6 +418,7 @@ namespace MergeDEVFiles
 
             this.LogEntry("Beginning file merge.");
             int HorizontalGap = 20;
+            int File2Shift = unchecked(this.File1MAXHorizPosit + HorizontalGap - this.File2MINHorizPosit);
             // write file header
             this.SUB_WriteLine(this.File1Version);
             this.SUB_WriteLine(this.File1HomeHoriz);
@@ -498,7 +499,7 @@ namespace MergeDEVFiles
                 this.iSpeedTagNr = (int)Math.Round(Conversion.Val(this.File2Actives[ReadSubscript]));
                 this.SUB_WriteLine(this.File2Actives[ReadSubscript]);
                 ReadSubscript = unchecked(ReadSubscript + 1);
-                this.sWork = Strings.Trim(Conversion.Str(unchecked(this.File1MAXHorizPosit + HorizontalGap - this.File2MINHorizPosit) + Conversion.Val(this.File2Actives[ReadSubscript])));
+                this.sWork = Strings.Trim(Conversion.Str(File2Shift + Conversion.Val(this.File2Actives[ReadSubscript])));
                 this.SUB_WriteLine(this.sWork);
                 ReadSubscript = unchecked(ReadSubscript + 1);
                 this.OutFile.WriteLine(this.File2Actives[ReadSubscript]);
@@ -581,7 +582,7 @@ namespace MergeDEVFiles
                 ReadSubscript = unchecked(ReadSubscript + 1);
                 this.SUB_WriteLine(this.File2Inactives[ReadSubscript]);
                 ReadSubscript = unchecked(ReadSubscript + 1);
-                this.sWork = Strings.Trim(Conversion.Str(unchecked(this.File1MAXHorizPosit + HorizontalGap - this.File2MINHorizPosit) + Conversion.Val(this.File2Inactives[ReadSubscript])));
+                this.sWork = Strings.Trim(Conversion.Str(File2Shift + Conversion.Val(this.File2Inactives[ReadSubscript])));
                 this.SUB_WriteLine(this.sWork);
                 ReadSubscript = unchecked(ReadSubscript + 1);
                 this.SUB_WriteLine(this.File2Inactives[ReadSubscript]);
@@ -619,8 +620,7 @@ namespace MergeDEVFiles
             {
                 int TempElementX = (int)Math.Round(Conversion.Val(this.File2Texts[ReadSubscript]));
                 TempElementX = (int)Math.Round(TempElementX / 16.0);
-                TempElementX = unchecked(TempElementX + HorizontalGap);
-                TempElementX = unchecked(TempElementX + this.File1MAXHorizPosit - this.File2MINHorizPosit);
+                TempElementX = unchecked(TempElementX + File2Shift);
                 TempElementX = unchecked(TempElementX * 16);
                 this.sWork = Strings.Trim(Conversion.Str(TempElementX));
                 this.SUB_WriteLine(this.sWork);
